@@ -54,7 +54,7 @@ namespace Veltelio.Postprocessor.Dom.Session
 				{
 					if (a_obj.File.Exists)
 					{
-						string destination = this.m_currentFolder + "\\" + a_obj.File.Name;
+						string destination = System.IO.Path.Combine(this.m_currentFolder, a_obj.File.Name);
 						domSessionFolderCreator.CopyFile(a_obj.File.FullName, destination);
 						a_obj.File = new System.IO.FileInfo(destination);
 						a_obj.Id = destination;
@@ -66,7 +66,7 @@ namespace Veltelio.Postprocessor.Dom.Session
 				{
 					if (a_cldata.File.Exists)
 					{
-						string destination = this.m_currentFolder + "\\" + a_cldata.File.Name;
+						string destination = System.IO.Path.Combine(this.m_currentFolder, a_cldata.File.Name);
 						domSessionFolderCreator.CopyFile(a_cldata.File.FullName, destination);
 						a_cldata.File = new System.IO.FileInfo(destination);
 						a_cldata.Id = destination;
@@ -113,11 +113,11 @@ namespace Veltelio.Postprocessor.Dom.Session
 						{
 							Attributes = System.IO.FileAttributes.System
 						};
-						System.IO.FileStream fileStream = System.IO.File.Create(path + "\\pmp_folder.ico");
+						System.IO.FileStream fileStream = System.IO.File.Create(System.IO.Path.Combine(path, "pmp_folder.ico"));
 						Postprocessor.Dom.Session.Properties.Resources.pmp_folder.Save(fileStream);
 						fileStream.Close();
 
-						System.IO.File.WriteAllText(path + "\\desktop.ini", "[.ShellClassInfo]\r\nIconFile=pmp_folder.ico\r\nIconIndex=0\r\n" + string.Format("InfoTip={0} {1} session folder", "Autodesk", "Manufacturing Post Processor Utility"));
+						System.IO.File.WriteAllText(System.IO.Path.Combine(path, "desktop.ini"), "[.ShellClassInfo]\r\nIconFile=pmp_folder.ico\r\nIconIndex=0\r\n" + string.Format("InfoTip={0} {1} session folder", "Autodesk", "Manufacturing Post Processor Utility"));
 					}
 					else
 					{
@@ -134,7 +134,7 @@ namespace Veltelio.Postprocessor.Dom.Session
 					for (int i = 0; i < files.Length; i++)
 					{
 						System.IO.FileInfo fileInfo = files[i];
-						string text = this.m_baseFolder + "\\" + fileInfo.Name;
+						string text = System.IO.Path.Combine(this.m_baseFolder, fileInfo.Name);
 						text = text.ToLowerInvariant();
 						if (!fileInfo.Name.Equals("pmp_folder.ico") && !fileInfo.Name.Equals("desktop.ini"))
 						{

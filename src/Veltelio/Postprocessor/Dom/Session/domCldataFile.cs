@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Veltelio.Postprocessor.Dom.Fundamental;
-using Dom;
-using Veltelio.Postprocessor.Dom.Machine;
 using VeltelioTypes;
 using Veltelio.Postprocessor.Dom.Optfile;
 

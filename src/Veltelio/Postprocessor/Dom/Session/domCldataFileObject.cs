@@ -2,7 +2,7 @@ using System;
 
 namespace Veltelio.Postprocessor.Dom.Session
 {
-    public abstract class domCldataFileObject : domFileBase<domCldataFileList>
+    public abstract class domCldataFileObject : domFileBase<domCldataFileList>, IComparable
     {
         public abstract void AddOutputFile(domOutputFileBase a_file);
         public abstract void RemoveOutputFile(string a_id);
@@ -16,5 +16,13 @@ namespace Veltelio.Postprocessor.Dom.Session
         }
 
         public int Index { get; set; }
+
+        /// <summary>
+        /// Orders cldata objects by Index.
+        /// </summary>
+        public int CompareTo(object a_obj)
+        {
+            return Index.CompareTo(((domCldataFileObject)a_obj).Index);
+        }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Veltelio.Postprocessor.Dom.Fundamental;
 
-using M = Veltelio.Postprocessor.Dom.Machine;
 
 namespace Veltelio.Postprocessor.Dom.Session
 {

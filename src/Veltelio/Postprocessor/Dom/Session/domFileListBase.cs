@@ -1,7 +1,6 @@
 using System.Globalization;
 using System.Collections.Generic;
 using Veltelio.Postprocessor.Dom.Fundamental;
-using M = Veltelio.Postprocessor.Dom.Machine;
 
 namespace Veltelio.Postprocessor.Dom.Session
 {

@@ -1,0 +1,7 @@
+namespace Veltelio.Postprocessor.Dom.Fundamental
+{
+    public interface IChild
+    {
+        object Parent { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Veltelio.Postprocessor.Dom.Fundamental
+{
+    public interface IFileList
+    {
+        IEnumerable<IFileInfo> Files { get; }
+    }
+}

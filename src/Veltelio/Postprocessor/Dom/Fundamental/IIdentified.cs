@@ -1,0 +1,7 @@
+namespace Veltelio.Postprocessor.Dom.Fundamental
+{
+    public interface IIdentified
+    {
+        string Id { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Veltelio.Postprocessor.Dom.Fundamental
+{
+    public interface INamed
+    {
+        string Name { get; set; }
+    }
+}
