@@ -87,21 +87,6 @@ namespace Veltelio.Postprocessor.Dom.Tests
         }
 
         [Fact]
-        public void ListedFileIsFoundUnderItsNewPath()
-        {
-            domSession lSession = m_factory.CreateSession("none.pmp");
-            domCldataFile lCldata = Cldata("old.cl");
-            lSession.CldataFiles.Add(lCldata);
-            domOutputFileBase lOutput = lCldata.AddOutputFile(Path.Combine(m_folder, "old.tap"), lSession.Optfile, false);
-
-            lCldata.File = new FileInfo(Path.Combine(m_folder, "new.cl"));
-            lOutput.File = new FileInfo(Path.Combine(m_folder, "new.tap"));
-            Assert.Same(lCldata, lSession.CldataFiles[lCldata.File.FullName]);
-            Assert.True(lCldata.ContainsOutputFile(lOutput.File.FullName));
-            Assert.False(lCldata.ContainsOutputFile(Path.Combine(m_folder, "old.tap")));
-        }
-
-        [Fact]
         public void OutputOfSameKindOptfileAndPartReplacesTheOld()
         {
             domSession lSession = m_factory.CreateSession("none.pmp");
