@@ -76,9 +76,15 @@ namespace Veltelio.Postprocessor.Dom.Tests
             Assert.Same(lSession, lDeep.ParentSession);
 
             NameRecorder lVisitor = new NameRecorder();
-            lSession.CldataFiles.Add(Cldata("first.cl"));
+            domCldataFile lFirst = Cldata("first.cl");
+            lSession.CldataFiles.Add(lFirst);
             lSession.Accept(lVisitor);
             Assert.Equal(new[] { "first.cl", "loose.cl", "Folder", "Inner", "deep.cl" }, lVisitor.Names);
+
+            lLoose.File = null;
+            lLoose.File = new FileInfo(lFirst.Id);
+            Assert.Same(lFirst, lSession.CldataFiles[lFirst.Id]);
+            Assert.Equal(3, lSession.CldataFiles.Count);
 
             lFolder.Name = "Renamed";
             Assert.True(lSession.CldataFiles.ContainsName("renamed"));

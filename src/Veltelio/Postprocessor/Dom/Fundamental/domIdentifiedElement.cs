@@ -13,7 +13,7 @@ namespace Veltelio.Postprocessor.Dom.Fundamental
         }
 
         /// <summary>
-        /// Gets/sets the Id; the list that holds this element keys it by the new one.
+        /// Gets/sets the Id; the list that holds this element keys it by the new one, unless another element holds that.
         /// </summary>
         public string Id
         {

@@ -100,7 +100,15 @@ namespace Veltelio.Postprocessor.Dom.Fundamental
 
         void IIdentifiedList.ChangeId(string a_oldId, IIdentified a_element)
         {
-            C lElement;
+            C lElement, lOther;
+            if (m_sortedList.TryGetValue(a_element.Id, out lOther) && !ReferenceEquals(lOther, a_element))
+            {
+                if (m_bStrictIdCheck)
+                {
+                    throw new ArgumentException("An element with the Id " + a_element.Id + " is listed already.");
+                }
+                return;
+            }
             if (a_oldId != null && m_sortedList.TryGetValue(a_oldId, out lElement) && ReferenceEquals(lElement, a_element))
             {
                 m_sortedList.Remove(a_oldId);

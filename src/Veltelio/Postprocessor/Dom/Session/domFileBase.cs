@@ -37,7 +37,7 @@ namespace Veltelio.Postprocessor.Dom.Session
             get { return m_file; }
             set
             {
-                String old = m_file.FullName;
+                String old = m_file == null ? Id : m_file.FullName;
                 this.m_file = value;
                 if (m_file == null)
                     return;
