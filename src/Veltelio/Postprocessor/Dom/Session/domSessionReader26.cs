@@ -43,7 +43,7 @@ namespace Veltelio.Postprocessor.Dom.Session
             {
                 m_session.Optfile = domFactory<domOptfileFactory>.Instance.CreateOptfile(lOptfile.GetAttribute("path"));
             }
-            // the main option file stays active while the outputs find theirs among its satellites
+            // the main option file stays active while domSessionReader27 finds each output's among its satellites
             ReadCldataFiles(m_session.CldataFiles, lRoot);
             m_session.NotificationManager = m_notifier;
             m_session.ActivateOptfile(m_session.FindOptFile(lOptfile.GetAttribute("active")));
