@@ -175,14 +175,22 @@ namespace Veltelio.Postprocessor.Dom.Tests
             lSession.CldataFiles.Add(Cldata("c.cl"));
             lSession.CldataFiles.Add(Cldata("b.cl", 1));
             lSession.CldataFiles.Add(Cldata("a.cl", 2));
+            domCldataFolder lFolder = m_factory.CreateCldataFolder("Folder", 3);
+            lSession.CldataFiles.Add(lFolder);
+            domCldataFile lIn = Cldata("in.cl");
+            lFolder.CldataFiles.Add(lIn);
+            lIn.AddOutputFile(Path.Combine(m_folder, "in.tap"), lSession.Optfile, false);
+            lSession.CldataFiles.FindFile(Path.Combine(m_folder, "a.cl")).AddOutputFile(Path.Combine(m_folder, "a.tap"), lSession.Optfile, false);
 
             domSession lClone = (domSession)lSession.Clone();
             Func<domSession, IEnumerable<string>> lOrder = s => s.CldataFiles.Values.OrderBy(o => o.Index).Select(o => o.Name);
-            Assert.Equal(new[] { "c.cl", "b.cl", "a.cl" }, lOrder(lClone));
+            Assert.Equal(new[] { "c.cl", "b.cl", "a.cl", "Folder" }, lOrder(lClone));
             Assert.Same(lClone, lClone.CldataFiles.Parent);
 
             lClone.CldataFiles.Add(Cldata("d.cl"));
-            Assert.Equal(3, lSession.CldataFiles.Count);
+            lClone.OutputFiles.Clear();
+            Assert.Equal(4, lSession.CldataFiles.Count);
+            Assert.Equal(2, lSession.OutputFiles.Count);
         }
     }
 }

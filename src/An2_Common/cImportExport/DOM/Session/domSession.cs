@@ -433,6 +433,7 @@ namespace Veltelio.Postprocessor.Dom.Session
         {
             var lObj = base.MemberwiseClone() as domSession;
             lObj.CldataFiles = m_CldataFileList.Clone() as domCldataFileList;
+            lObj.m_outputFiles = new domDictionaryMerger<string, domOutputFileBase>(lObj.GetCollectionsOfOutputFiles());
             return lObj;
         }
 

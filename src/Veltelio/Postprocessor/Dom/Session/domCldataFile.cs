@@ -75,6 +75,13 @@ namespace Veltelio.Postprocessor.Dom.Session
 
         #endregion Properties
 
+        public override object Clone()
+        {
+            domCldataFile lObj = base.Clone() as domCldataFile;
+            lObj.OutputFiles = m_OutputFiles.Clone() as domOutputFileList;
+            return lObj;
+        }
+
         public override eContext Context { get { return eContext.CLDATA_FILE; } }
 
         public override eFileType FileType { get { return eFileType.CLDATA_FILE; } }

@@ -94,6 +94,15 @@ namespace Veltelio.Postprocessor.Dom.Session
             }
         }
 
+        public override object Clone()
+        {
+            domCldataFolder lObj = base.Clone() as domCldataFolder;
+            lObj.m_cldataFileObjectList = m_cldataFileObjectList.Clone() as domCldataFileList;
+            lObj.m_cldataFileObjectList.Parent = lObj;
+            lObj.m_outputFiles = new domDictionaryMerger<string, domOutputFileBase>(lObj.GetCollectionsOfOutputFiles());
+            return lObj;
+        }
+
         public override eContext Context { get { return eContext.CLDATA_FOLDER; } }
 
         public override eFileType FileType { get { return eFileType.CLDATA_FOLDER; } }
