@@ -46,7 +46,7 @@ namespace Veltelio.Postprocessor.Dom.Tests
 
             Assert.False(lSession.Save(lPath));
             Assert.Equal("ro.pmp", File.ReadAllText(lPath));
-            Assert.Equal(string.Format(Strings.s71174000, lPath), m_recorder.Received.Single(o => o.Context == eContext.PROCESSING).Arguments[0]);
+            Assert.Equal(string.Format(Strings.sFileReadOnly, lPath), m_recorder.Received.Single(o => o.Context == eContext.PROCESSING).Arguments[0]);
             Assert.False(lSession.Save(null));
             new FileInfo(lPath).IsReadOnly = false;
         }

@@ -7,6 +7,6 @@ namespace Veltelio.Postprocessor.CommonResources.Properties
     {
         public const string sSessionSaved = "Session saved to {0}.";
 
-        public const string s71174000 = "The file {0} is read-only.";
+        public const string sFileReadOnly = "The file {0} is read-only.";
     }
 }

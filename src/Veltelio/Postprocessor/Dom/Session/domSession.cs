@@ -112,7 +112,7 @@ namespace Veltelio.Postprocessor.Dom.Session
             {
                 this.Notify(domNotifier.CreateNotification(eContext.PROCESSING, eAction.NONE, new object[]
 				{
-					string.Format(Strings.s71174000, a_file.FullName)
+					string.Format(Strings.sFileReadOnly, a_file.FullName)
 				}));
                 return true;
             }
