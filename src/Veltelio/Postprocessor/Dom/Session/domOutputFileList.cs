@@ -42,7 +42,7 @@ namespace Veltelio.Postprocessor.Dom.Session
                         return true;
                     }
                 }
-                return !ContainsKey((a_output as domOutputFileBase).Id);
+                return !ContainsKey(a_output.Id);
             };
         }
 

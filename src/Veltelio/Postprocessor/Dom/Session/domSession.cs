@@ -18,12 +18,12 @@ namespace Veltelio.Postprocessor.Dom.Session
 
         ~domSession()
         {
-            foreach (IFileInfo lS in this.Files)
+            foreach (IFileInfo file in this.Files)
             {
-                if (lS.File == null)
+                if (file.File == null)
                     continue;
 
-                domSession.RemoveTemporaryFile(lS.File.FullName);
+                domSession.RemoveTemporaryFile(file.File.FullName);
             }
         }
 
@@ -40,9 +40,9 @@ namespace Veltelio.Postprocessor.Dom.Session
         }
         public void RemoveOutputFilesByOptfileList(IEnumerable<domOptfile> a_optfileList)
         {
-            foreach (domOptfile lS in a_optfileList)
+            foreach (domOptfile optfile in a_optfileList)
             {
-                this.RemoveOutputFilesByOptfile(lS);
+                this.RemoveOutputFilesByOptfile(optfile);
             }
         }
         public void RemoveOutputFilesByOptfile(domOptfile a_optfile)
@@ -76,8 +76,7 @@ namespace Veltelio.Postprocessor.Dom.Session
             {
                 return false;
             }
-            domSessionWriter domSessionWriter = new domSessionWriter();
-            domSessionWriter.Write(this, a_sPath);
+            new domSessionWriter().Write(this, a_sPath);
             this.Notify(domNotifier.CreateNotification(eContext.SESSION, eAction.COMPARE, new object[]
 			{
 				this
@@ -94,8 +93,7 @@ namespace Veltelio.Postprocessor.Dom.Session
             {
                 return false;
             }
-            domSessionWriter domSessionWriter = new domSessionWriter();
-            domSessionWriter.Write(this, this.File.FullName);
+            new domSessionWriter().Write(this, this.File.FullName);
             this.Notify(domNotifier.CreateNotification(eContext.SESSION, eAction.COMPARE, new object[]
 			{
 				this
@@ -149,8 +147,8 @@ namespace Veltelio.Postprocessor.Dom.Session
             set;
         }
 
-        private Veltelio.Postprocessor.Dom.Fundamental.INotifier m_NotificationManager;
-        public Veltelio.Postprocessor.Dom.Fundamental.INotifier NotificationManager
+        private INotifier m_NotificationManager;
+        public INotifier NotificationManager
         {
             get
             {
@@ -207,7 +205,7 @@ namespace Veltelio.Postprocessor.Dom.Session
             }
         }
 
-        public void ActivateOptfile(Veltelio.Postprocessor.Dom.Optfile.domOptfile a_optfile)
+        public void ActivateOptfile(domOptfile a_optfile)
         {
             if (this.m_activeOptfile != a_optfile)
             {
@@ -220,9 +218,9 @@ namespace Veltelio.Postprocessor.Dom.Session
             }
         }
 
-        protected Veltelio.Postprocessor.Dom.Optfile.domOptfile m_Optfile;
-        protected Veltelio.Postprocessor.Dom.Optfile.domOptfile m_activeOptfile;
-        public Veltelio.Postprocessor.Dom.Optfile.domOptfile OptfileMain
+        protected domOptfile m_Optfile;
+        protected domOptfile m_activeOptfile;
+        public domOptfile OptfileMain
         {
             get
             {
@@ -230,7 +228,7 @@ namespace Veltelio.Postprocessor.Dom.Session
             }
         }
 
-        public Veltelio.Postprocessor.Dom.Optfile.domOptfile Optfile
+        public domOptfile Optfile
         {
             get
             {
@@ -254,7 +252,7 @@ namespace Veltelio.Postprocessor.Dom.Session
         /// sat optfile can be found by Name : optfileSat.Name == a_optFile.Name
         /// </summary>
         /// <param name="a_optFile">new optfile</param>
-        public void ReloadOptfile(Veltelio.Postprocessor.Dom.Optfile.domOptfile a_optFile)
+        public void ReloadOptfile(domOptfile a_optFile)
         {
             this.m_outputFiles.Clear();
             this.m_Optfile = a_optFile;
@@ -441,9 +439,9 @@ namespace Veltelio.Postprocessor.Dom.Session
 
         #region INotifier Members
 
-        public override void Notify(Veltelio.Postprocessor.Dom.Fundamental.INotification a_notification)
+        public override void Notify(INotification a_notification)
         {
-            Veltelio.Postprocessor.Dom.Fundamental.domNotifier.NotifyAddressee(this.m_NotificationManager, a_notification);
+            domNotifier.NotifyAddressee(this.m_NotificationManager, a_notification);
         }
 
         #endregion

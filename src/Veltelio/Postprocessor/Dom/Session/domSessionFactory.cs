@@ -8,14 +8,14 @@ namespace Veltelio.Postprocessor.Dom.Session
     {
         public domSession CreateSession(string a_sName)
         {
-            domSession domSession = new domSession();
-            domSession.Optfile = domFactory<domOptfileFactory>.Instance.CreateOptfile();
+            domSession session = new domSession();
+            session.Optfile = domFactory<domOptfileFactory>.Instance.CreateOptfile();
             if (File.Exists(a_sName))
             {
-                domSession.File = new FileInfo(a_sName);
+                session.File = new FileInfo(a_sName);
             }
-            domSession.CldataFiles = CreateCldataFileList();
-            return domSession;
+            session.CldataFiles = CreateCldataFileList();
+            return session;
         }
         public domCldataFileList CreateCldataFileList()
         {

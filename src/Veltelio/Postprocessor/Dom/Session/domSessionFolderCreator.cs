@@ -27,11 +27,11 @@ namespace Veltelio.Postprocessor.Dom.Session
 					{
 						return false;
 					}
-					foreach (IFileInfo current in a_session.Files)
+					foreach (IFileInfo file in a_session.Files)
 					{
-						if (current.File != null && System.IO.File.Exists(current.File.FullName))
+						if (file.File != null && System.IO.File.Exists(file.File.FullName))
 						{
-							using (current.File.OpenRead())
+							using (file.File.OpenRead())
 							{
 							}
 						}
@@ -134,31 +134,31 @@ namespace Veltelio.Postprocessor.Dom.Session
 					for (int i = 0; i < files.Length; i++)
 					{
 						System.IO.FileInfo fileInfo = files[i];
-						string text = System.IO.Path.Combine(this.m_baseFolder, fileInfo.Name);
-						text = text.ToLowerInvariant();
+						string path = System.IO.Path.Combine(this.m_baseFolder, fileInfo.Name);
+						path = path.ToLowerInvariant();
 						if (!fileInfo.Name.Equals("pmp_folder.ico") && !fileInfo.Name.Equals("desktop.ini"))
 						{
-							bool flag = true;
+							bool isUnused = true;
 							if (a_session.File != null && fileInfo.Name.Equals(a_session.File.Name, System.StringComparison.InvariantCultureIgnoreCase))
 							{
-								flag = false;
+								isUnused = false;
 							}
 							if (a_session.OptfileMain.File != null && fileInfo.Name.Equals(a_session.OptfileMain.File.Name, System.StringComparison.InvariantCultureIgnoreCase))
 							{
-								flag = false;
+								isUnused = false;
 							}
 							foreach (System.Collections.Generic.KeyValuePair<string, domCldataFileObject> entry in a_session.CldataFiles)
 							{
-								if (entry.Key.Equals(text, System.StringComparison.OrdinalIgnoreCase))
+								if (entry.Key.Equals(path, System.StringComparison.OrdinalIgnoreCase))
 								{
-									flag = false;
+									isUnused = false;
 								}
-								if (entry.Value.ContainsOutputFile(text))
+								if (entry.Value.ContainsOutputFile(path))
 								{
-									flag = false;
+									isUnused = false;
 								}
 							}
-							if (flag)
+							if (isUnused)
 							{
 								fileInfo.Delete();
 							}
