@@ -65,10 +65,7 @@ namespace Veltelio.Postprocessor.Dom.Fundamental
             }
             if (m_sortedList.ContainsKey(a_element.Id))
             {
-                if (m_bStrictIdCheck)
-                {
-                    throw new ArgumentException("An element with the Id " + a_element.Id + " is listed already.");
-                }
+                RefuseListedId(a_element.Id);
                 return;
             }
             m_sortedList.Add(a_element.Id, a_element);
@@ -103,16 +100,24 @@ namespace Veltelio.Postprocessor.Dom.Fundamental
             C lElement, lOther;
             if (m_sortedList.TryGetValue(a_element.Id, out lOther) && !ReferenceEquals(lOther, a_element))
             {
-                if (m_bStrictIdCheck)
-                {
-                    throw new ArgumentException("An element with the Id " + a_element.Id + " is listed already.");
-                }
+                RefuseListedId(a_element.Id);
                 return;
             }
             if (a_oldId != null && m_sortedList.TryGetValue(a_oldId, out lElement) && ReferenceEquals(lElement, a_element))
             {
                 m_sortedList.Remove(a_oldId);
                 m_sortedList[a_element.Id] = lElement;
+            }
+        }
+
+        /// <summary>
+        /// Throws for an Id that another element holds when the Id check is strict; otherwise the caller leaves the list as it is.
+        /// </summary>
+        private void RefuseListedId(string a_id)
+        {
+            if (m_bStrictIdCheck)
+            {
+                throw new ArgumentException("An element with the Id " + a_id + " is listed already.");
             }
         }
 
